@@ -10,7 +10,7 @@ using UnityEngine;
 using SpilGames.Unity;
 using SpilGames.Unity.Helpers;
 
-using Progress;
+using static Progress;
 using System;
 using Kinemation;
 using Lorvizo.DebugModule;

@@ -1,0 +1,17 @@
+// The host's scene registry: each scene of this part of the game is built in code, as its engine
+// scene would hold it.
+using UnityEngine;
+
+public static class Scenes
+{
+    public static void RegisterAll()
+    {
+        Host.RegisterScene("Levels", LevelsScene.Build);
+        Host.RegisterScene("Lab", LabScene.Build);
+        Host.RegisterScene("Race", RaceScene.Build);
+        Host.RegisterScene("Preloader", () => Host.Fill(new GameObject("Preloader").AddComponent<PreloaderCanvas>()));
+        for (int pack = 1; pack <= 4; pack++)
+            for (int level = 1; level <= Game.LEVELS_IN_PACK; level++)
+                Host.RegisterScene(pack + "_" + level, () => { });
+    }
+}

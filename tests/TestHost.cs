@@ -1,0 +1,24 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a reset host, a new game and an empty save folder.</summary>
+public static class TestHost
+{
+    public static void Reset()
+    {
+        Host.Reset();
+        var save = Path.Combine(Path.GetTempPath(), "game-tests-save");
+        if (Directory.Exists(save)) Directory.Delete(save, true);
+        Directory.CreateDirectory(save);
+        Application.persistentDataPath = save;
+        typeof(Progress).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Lorvizo.DebugModule.DebugFacade.CheatsEnabled = false;
+        Lorvizo.DebugModule.DebugFacade.isDebug = false;
+        Scenes.RegisterAll();
+    }
+
+}
