@@ -92,6 +92,19 @@ public static class Progress
 
         public CarData carData = new CarData();
 
+        /// <summary>Crafting materials owned, indexed by CraftSystemSettings.ItemType.</summary>
+        public int[] materials = new int[12];
+        public List<Craft> crafts = new List<Craft>();
+
+        /// <summary>A gadget crafted or being crafted: started at startTime, taken once collected.</summary>
+        [Serializable]
+        public class Craft
+        {
+            public string name;
+            public string startTime = string.Empty;
+            public bool taken;
+        }
+
         [Serializable]
         public class SlotElement
         {

@@ -18,6 +18,10 @@ public static class TestHost
         typeof(Progress).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Lorvizo.DebugModule.DebugFacade.CheatsEnabled = false;
         Lorvizo.DebugModule.DebugFacade.isDebug = false;
+        Store.AppStore.PaysForTests = false;
+        LevelDifficultyManager.instance.currentLevelDifficult = LevelDifficult.Easy;
+        Audio.isPaused = Audio.isMusicPaused = false;
+        Game.currentState = Game.gameState.Race;
         Scenes.RegisterAll();
     }
 

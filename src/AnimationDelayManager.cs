@@ -1,0 +1,4 @@
+// Delays a car part's animations; the garage keeps it on the preview cars.
+using UnityEngine;
+
+public class AnimationDelayManager : MonoBehaviour { }

@@ -1,0 +1,8 @@
+public enum EventCategory
+{
+    premium_shop,
+    purchase_cars,
+    level_difficulty,
+    missions,
+    video
+}

@@ -1,0 +1,6 @@
+public enum LevelDifficult
+{
+    Easy,
+    Hard,
+    Hightmare
+}

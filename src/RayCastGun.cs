@@ -1,0 +1,4 @@
+// A car's ray-cast gun; the garage keeps it on the preview cars.
+using UnityEngine;
+
+public class RayCastGun : MonoBehaviour { }
