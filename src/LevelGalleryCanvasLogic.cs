@@ -45,7 +45,7 @@ public class LevelGalleryCanvasLogic : MonoBehaviour
         for (int i = 0; i < levelItems.Count; i++)
         {
             var level = Progress.levels.Pack(i / Game.LEVELS_IN_PACK + 1).Level(i % Game.LEVELS_IN_PACK + 1);
-            levelItems[i].text.text = (i + 1) + " " + new string('*', level.stars);
+            levelItems[i].text.text = (i + 1) + new string('*', level.stars);
             levelItems[i].lockObj.SetActive(!level.isOpen);
         }
     }

@@ -71,7 +71,7 @@ public static class Progress
         public bool chekPreloader;
         public bool tutorial;
         public bool tutorialLab;
-        public bool ShowGDPR = true;
+        public bool ShowGDPR;
 
         public int collBoxes;
         public bool forward = true;
@@ -81,7 +81,7 @@ public static class Progress
         public bool arena3fin;
 
         public string MissionAdvertTime = string.Empty;
-        public bool MissionFirstOpen = true;
+        public bool MissionFirstOpen;
         public bool MissionsNewMarker;
         public bool MissionPlayedNow;
         public bool MissionPlayedNowPreloader;
@@ -207,7 +207,7 @@ public static class Progress
 
         public Levels()
         {
-            for (int p = 1; p <= 4; p++)
+            for (int p = 0; p <= 4; p++)
             {
                 var pack = new PackData { isOpen = p == 1 };
                 for (int l = 1; l <= Game.LEVELS_IN_PACK; l++)
@@ -216,8 +216,8 @@ public static class Progress
             }
         }
 
-        /// <summary>Pack n, 1-based.</summary>
-        public PackData Pack(int n) { return packs[n - 1]; }
+        /// <summary>Pack n: the worlds are packs 1 to 4; BuyLevelPanel also opens a pack 0.</summary>
+        public PackData Pack(int n) { return packs[n]; }
 
         public int GetTotalStars() { return packs.Sum(p => p.levels.Sum(l => l.stars)); }
 
@@ -227,7 +227,7 @@ public static class Progress
             get
             {
                 string last = "1_1";
-                for (int p = 1; p <= packs.Count; p++)
+                for (int p = 1; p < packs.Count; p++)
                     for (int l = 1; l <= Game.LEVELS_IN_PACK; l++)
                         if (Pack(p).Level(l).isOpen) last = p + "_" + l;
                 return last;

@@ -60,8 +60,7 @@ public class SlotContainer : MonoBehaviour
     /// <summary>Removes the gadget from the slot's view.</summary>
     public void Hide()
     {
-        currentItemType = string.Empty;
-        item.SetActive(false);
+        SetType(string.Empty);
         buttonClear.gameObject.SetActive(false);
     }
 

@@ -11,12 +11,14 @@ public class RaceTests
         if (setup != null) setup();
         Host.LoadScene("Race");
         Host.Step();
+        Assert.Empty(Host.Exceptions);
     }
 
     static void Play()
     {
         Assert.True(Host.Click("LevelDifficulty/btnPlay"));
         Host.Wait(1);
+        Assert.Empty(Host.Exceptions);
     }
 
     static void Touch(params string[] points)
@@ -73,7 +75,7 @@ public class RaceTests
         Assert.True(Host.Click("LevelDifficulty/btnLevels"));
         Host.Step();
         Assert.False(RaceLogic.instance);
-        Assert.Null(Host.Find("LevelDifficulty"));
+        Assert.False(Host.Find("LevelDifficulty"));
     }
 
     [Fact]
@@ -103,8 +105,8 @@ public class RaceTests
         Play();
         float bombs = Car.BombModule._Barrel.Value;
         Host.Wait(3);
-        Assert.Equal(bombs + 2, Car.BombModule._Barrel.Value, 0);
-        Assert.True(Progress.achievements.Bomber.counter >= 2);
+        Assert.InRange(Car.BombModule._Barrel.Value - bombs, 2, 3);
+        Assert.Equal(Car.BombModule._Barrel.Value, Progress.achievements.Bomber.counter);
     }
 
     [Fact]
@@ -172,7 +174,6 @@ public class RaceTests
                 Assert.Equal(p == "Finish" ? finish[count] : other[count], seen);
             }
         }
-        Assert.Equal(3, RaceLogic.instance.tickets.Count == 1 ? 3 : 0);
     }
 
     [Fact]

@@ -239,7 +239,7 @@ namespace UnityEngine
                 case Object o: return !o ? "null" : o is ScriptableObject ? o.GetType().Name : o.name;
                 case string s: return "\"" + s + "\"";
                 case bool b: return b ? "true" : "false";
-                case IFormattable f when v.GetType().IsPrimitive || v is Enum || v is decimal: return f.ToString(null, CultureInfo.InvariantCulture);
+                case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
                 case Events.UnityEventBase e: return "(" + e.listeners.Count + " listeners)";
                 case Delegate _: return "(delegate)";
                 case IDictionary d: return "{" + d.Count + " entries}";
