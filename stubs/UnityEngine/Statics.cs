@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public const float Frame = 1f / 30f;
+        internal const float Frame = 1f / 30f;
         public static float timeScale = 1;
         public static float deltaTime { get { return Frame * timeScale; } }
         public static float unscaledDeltaTime { get { return Frame; } }
