@@ -10,7 +10,7 @@ public class LevelsTests : IDisposable
 {
     public LevelsTests() { TestHost.Reset(); }
 
-    public void Dispose() { AppStore.PaysForTests = false; }
+    public void Dispose() { AppStore.PaysForTests = false; Assert.Empty(Host.Exceptions); }
 
     static void Load() { Host.LoadScene("Levels"); Host.Step(); }
 

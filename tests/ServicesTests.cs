@@ -13,7 +13,7 @@ public class ServicesTests : IDisposable
 {
     public ServicesTests() { TestHost.Reset(); }
 
-    public void Dispose() { AppStore.PaysForTests = false; }
+    public void Dispose() { AppStore.PaysForTests = false; Assert.Empty(Host.Exceptions); }
 
     static void DropLoadedProgress()
     {
@@ -132,7 +132,10 @@ public class ServicesTests : IDisposable
     public void ResourcePanelsRefreshOnTheirOwnHookAndShowTheNotice()
     {
         BuildMap();
-        var shop = Host.Fill(new GameObject("ShopPanel").AddComponent<ResourcesPanelMVForShop>());
+        var panel = new GameObject("ShopPanel");
+        panel.SetActive(false);
+        var shop = Host.Fill(panel.AddComponent<ResourcesPanelMVForShop>());
+        panel.SetActive(true);
 
         ResourcesPaneMV.NotEnoughMoney(true);
         Assert.True(Host.Find("Resources/notEnoughMoney").activeSelf);
