@@ -5,17 +5,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 public static class LevelsScene
 {
-    static GameObject Make(string name, GameObject parent, bool active = true)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        go.SetActive(active);
-        return go;
-    }
-
     static void MoveUnder(GameObject parent, params Component[] items)
     {
         foreach (var c in items) c.transform.SetParent(parent.transform);

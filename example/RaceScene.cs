@@ -4,17 +4,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 public static class RaceScene
 {
-    static GameObject Make(string name, GameObject parent, bool active = true)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        go.SetActive(active);
-        return go;
-    }
-
     public static void Build()
     {
         new GameObject("Game").AddComponent<Game>();

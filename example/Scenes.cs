@@ -14,4 +14,13 @@ public static class Scenes
             for (int level = 1; level <= Game.LEVELS_IN_PACK; level++)
                 Host.RegisterScene(pack + "_" + level, () => { });
     }
+
+    /// <summary>A new object named NAME under PARENT (a root when null), active or not.</summary>
+    public static GameObject Make(string name, GameObject parent, bool active = true)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        go.SetActive(active);
+        return go;
+    }
 }
