@@ -1,9 +1,10 @@
 // The garage scene ("Lab"), built as its engine scene holds it: the garage view with its model
 // and preview-car logic, the five car transporters on the paging scroller, the four panes with
-// their cards, the material locator and the resource panel.
+// their cards, the material locator, the resource panel and the shop marker.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 public static class LabScene
 {
@@ -21,20 +22,21 @@ public static class LabScene
         foreach (var pane in new[] { view.paneUpgrades, view.paneBombs, view.paneGuns, view.paneGadgets })
             pane.SetActive(false);
 
-        Host.Fill(Add<ResourcesPaneMV>(root, "resources")).notEnoughMoney.SetActive(false);
-        view.tutorial = Host.Fill(Add<TutorialLab>(root, "tutorial"));
-        view.parallax = Add<ShopParallax>(root, "parallax");
+        Host.Fill(Make("resources", root).AddComponent<ResourcesPaneMV>()).notEnoughMoney.SetActive(false);
+        Host.Fill(Make("shopNotification", root).AddComponent<ShopButtonNotification>());
+        view.tutorial = Host.Fill(Make("tutorial", root).AddComponent<TutorialLab>());
+        view.parallax = Make("parallax", root).AddComponent<ShopParallax>();
         view.parallax.cameraTransform = view.carCamera;
-        view.bulletInShop = Host.Fill(Add<BulletInShop>(view.paneGuns, "bullet"));
+        view.bulletInShop = Host.Fill(Make("bullet", view.paneGuns).AddComponent<BulletInShop>());
 
         // The cars, at the places LabView gathers them to: car k at x = 500k - 750.
-        var scroller = view.shopScroller = Host.Fill(Add<ShopCarScroller>(root, "scroller"));
+        var scroller = view.shopScroller = Host.Fill(Make("scroller", root).AddComponent<ShopCarScroller>());
         view.transporters = new LabTransporter[5];
         for (int k = 0; k < 5; k++)
             view.transporters[k] = Transporter(scroller.content.gameObject, "car" + (k + 1), 500f * k - 750f);
 
         // Upgrades pane: the three upgrade cards and the skin buttons.
-        var upgrades = view.upgradesPanel = Add<SkinUpgradePanel>(view.paneUpgrades, "upgrades");
+        var upgrades = view.upgradesPanel = Make("upgrades", view.paneUpgrades).AddComponent<SkinUpgradePanel>();
         upgrades.shopCarLogic = carLogic;
         upgrades.armor = Card(upgrades.gameObject, "armor");
         upgrades.engine = Card(upgrades.gameObject, "engine");
@@ -42,27 +44,27 @@ public static class LabScene
         for (int i = 0; i < 5; i++)
         {
             int type = i;
-            Add<Button>(view.paneUpgrades, "skin" + (i + 1)).onClick.AddListener(() => carLogic.SetCar(type));
+            Make("skin" + (i + 1), view.paneUpgrades).AddComponent<Button>().onClick.AddListener(() => carLogic.SetCar(type));
         }
 
         // Bombs and guns panes: a slot per bomb and gun, locked by stars from slot 2 on.
         for (int n = 1; n <= 8; n++)
-            StarLock(Child(view.paneBombs, "Bomb" + n), ControllerLocsBombGuns.OPTIONS.BOMBS, n, 7);
+            StarLock(Make("Bomb" + n, view.paneBombs), ControllerLocsBombGuns.OPTIONS.BOMBS, n, 7);
         for (int n = 1; n <= 5; n++)
         {
             int type = n - 1;
-            var gun = Add<Button>(view.paneGuns, "Gun" + n);
+            var gun = Make("Gun" + n, view.paneGuns).AddComponent<Button>();
             gun.onClick.AddListener(() => carLogic.SetGun(type));
             StarLock(gun.gameObject, ControllerLocsBombGuns.OPTIONS.GUNS, n, 4);
         }
 
         // Gadgets pane: a card per blueprint, and the material locator.
-        var locator = Host.Fill(Add<LabItemLocator_controller>(root, "locator"));
+        var locator = Host.Fill(Make("locator", root).AddComponent<LabItemLocator_controller>());
         locator.Items = new System.Collections.Generic.List<GameObject>();
         foreach (var type in Enum.GetNames(typeof(CraftSystemSettings.ItemType)))
-            locator.Items.Add(Child(locator.Obj, type));
+            locator.Items.Add(Make(type, locator.Obj));
 
-        var window = view.gadgetCraftWindow = Add<GadgetCraftWindow>(view.paneGadgets, "gadgets");
+        var window = view.gadgetCraftWindow = Make("gadgets", view.paneGadgets).AddComponent<GadgetCraftWindow>();
         window.labView = view;
         window.craftSystem = window.gameObject.AddComponent<CraftSystem>();
         foreach (var blueprint in CraftSystemSettings.instance.blueprints)
@@ -71,50 +73,50 @@ public static class LabScene
 
     static LabTransporter Transporter(GameObject parent, string name, float x)
     {
-        var t = Add<LabTransporter>(parent, name);
+        var t = Make(name, parent).AddComponent<LabTransporter>();
         t.transform.localPosition = new Vector3(x, 0, 0);
-        t.car = Add<CarHolder>(t.gameObject, "car");
+        t.car = Make("car", t.gameObject).AddComponent<CarHolder>();
         var car = t.car.gameObject;
-        for (int i = 1; i <= 5; i++) Child(car, "car" + i);
-        for (int i = 1; i <= 5; i++) Child(car, "Gun" + i).SetActive(i == 1);
+        for (int i = 1; i <= 5; i++) Make("car" + i, car);
+        for (int i = 1; i <= 5; i++) Make("Gun" + i, car).SetActive(i == 1);
         for (int i = 0; i <= 3; i++)
         {
-            Child(car, "Engine" + i);
-            Child(car, "Hull" + i);
-            Child(car, "Turbo" + i).AddComponent<Animator>();
+            Make("Engine" + i, car);
+            Make("Hull" + i, car);
+            Make("Turbo" + i, car).AddComponent<Animator>();
         }
         foreach (var blueprint in CraftSystemSettings.instance.blueprints)
-            Child(car, blueprint.name).SetActive(false);
+            Make(blueprint.name, car).SetActive(false);
 
         for (int i = 0; i < 4; i++)
         {
-            var slot = Add<SlotContainer>(t.gameObject, "slot" + i);
-            slot.slot = Child(slot.gameObject, "slot");
+            var slot = Make("slot" + i, t.gameObject).AddComponent<SlotContainer>();
+            slot.slot = Make("slot", slot.gameObject);
             slot.anim = slot.slot.AddComponent<Animation>();
             Host.Fill(slot);
-            Under(slot.slot, slot.item, slot.textItem.gameObject, slot.buttonClear.gameObject);
+            MoveUnder(slot.slot, slot.item.transform, slot.textItem, slot.buttonClear);
             t.containers.Add(slot);
         }
 
         Host.Fill(t);
-        Under(t.lockedPane, t.textStarsCur.gameObject, t.textStarsMax.gameObject);
-        Under(t.panelBuy, t.textPrice.gameObject, t.textPrice2.gameObject, t.buttonBuySlot.gameObject, t.buttonBuyTransporter.gameObject);
-        Under(t.funcPane, t.panelBuy);
+        MoveUnder(t.lockedPane, t.textStarsCur, t.textStarsMax);
+        MoveUnder(t.panelBuy, t.textPrice, t.textPrice2, t.buttonBuySlot, t.buttonBuyTransporter);
+        MoveUnder(t.funcPane, t.panelBuy.transform);
         return t;
     }
 
     static LabItemContainer Card(GameObject parent, string name)
     {
-        var card = Add<LabItemContainer>(parent, name);
+        var card = Make(name, parent).AddComponent<LabItemContainer>();
         card.upgradeLevelsObjects = new GameObject[LabItemContainer.MaxUpgradeLevel];
         for (int i = 0; i < card.upgradeLevelsObjects.Length; i++)
-            card.upgradeLevelsObjects[i] = Child(parent: card.gameObject, name: "level" + (i + 1));
+            card.upgradeLevelsObjects[i] = Make("level" + (i + 1), card.gameObject);
         Host.Fill(card);
         card.textButton.text = "upgrade";
-        Under(card.buttonUpgrade.gameObject, card.textButton.gameObject);
-        Under(card.funcPanelUpgrade, card.buttonUpgrade.gameObject, card.textPrice.gameObject);
-        Under(card.funcPanelMaximum, card.textMaximum.gameObject);
-        Under(card.funcPanelEquip, card.buttonEquip.gameObject, card.buttonUnequip.gameObject);
+        MoveUnder(card.buttonUpgrade.gameObject, card.textButton);
+        MoveUnder(card.funcPanelUpgrade, card.buttonUpgrade, card.textPrice);
+        MoveUnder(card.funcPanelMaximum, card.textMaximum);
+        MoveUnder(card.funcPanelEquip, card.buttonEquip, card.buttonUnequip);
         card.textMaximum.text = "max";
         return card;
     }
@@ -131,48 +133,30 @@ public static class LabScene
 
     static LabGadgetContainer GadgetCard(GameObject parent, string name, CraftSystem craftSystem, LabItemLocator_controller locator)
     {
-        var card = Add<LabGadgetContainer>(parent, name);
+        var card = Make(name, parent).AddComponent<LabGadgetContainer>();
         card.craftSystem = craftSystem;
 
-        card.craftPanel = Add<GadgetCraftPanel>(card.gameObject, "craftPanel");
+        card.craftPanel = Make("craftPanel", card.gameObject).AddComponent<GadgetCraftPanel>();
         card.craftPanel.craftSystem = craftSystem;
         card.craftPanel.locator = locator;
         for (int i = 0; i < 3; i++)
         {
-            var material = Add<Button>(card.craftPanel.gameObject, "material" + i);
+            var material = Make("material" + i, card.craftPanel.gameObject).AddComponent<Button>();
             card.craftPanel.materialButtons.Add(material);
-            card.craftPanel.materialTexts.Add(Add<Text>(material.gameObject, "count"));
+            card.craftPanel.materialTexts.Add(Make("count", material.gameObject).AddComponent<Text>());
         }
         Host.Fill(card.craftPanel);
 
-        card.craftInProcessPanel = Host.Fill(Add<GadgetCraftInProcessPanel>(card.gameObject, "craftInProcessPanel"));
+        card.craftInProcessPanel = Host.Fill(Make("craftInProcessPanel", card.gameObject).AddComponent<GadgetCraftInProcessPanel>());
         card.craftInProcessPanel.craftSystem = craftSystem;
         card.craftInProcessPanel.container = card;
 
-        card.craftReadyPanel = Host.Fill(Add<GadgetCraftReadyPanel>(card.gameObject, "craftReadyPanel"));
+        card.craftReadyPanel = Host.Fill(Make("craftReadyPanel", card.gameObject).AddComponent<GadgetCraftReadyPanel>());
         card.craftReadyPanel.craftSystem = craftSystem;
         card.craftReadyPanel.container = card;
 
         Host.Fill(card);
-        Under(card.gadgetAvailablePanel, card.buttonEquipGadget.gameObject, card.buttonUnequipGadget.gameObject);
+        MoveUnder(card.gadgetAvailablePanel, card.buttonEquipGadget, card.buttonUnequipGadget);
         return card;
-    }
-
-    static T Add<T>(GameObject parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static void Under(GameObject parent, params GameObject[] children)
-    {
-        foreach (var c in children)
-            c.transform.SetParent(parent.transform, false);
     }
 }

@@ -1,7 +1,7 @@
 // The "Levels" scene (the map) as its engine scene holds it: the game object, the level buttons of
 // the four worlds, the consent panel, the world purchase panel, the free fuel and coins videos, the
-// mission panel, the special offer with its map button, the running banner, the resource panel and
-// the modal window.
+// mission panel, the special offer with its map button, the running banner, the resource panel, the
+// shop button with its marker and the modal window.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,11 +9,6 @@ using static Scenes;
 
 public static class LevelsScene
 {
-    static void MoveUnder(GameObject parent, params Component[] items)
-    {
-        foreach (var c in items) c.transform.SetParent(parent.transform);
-    }
-
     public static void Build()
     {
         var game = new GameObject("Game");
@@ -87,6 +82,7 @@ public static class LevelsScene
         MoveUnder(resources.notEnoughMoney, resources.buttonCloseNotice);
         resources.notEnoughMoney.SetActive(false);
 
+        Host.Fill(Make("ShopButton", null).AddComponent<ShopButton>());
         Host.Fill(Make("ModalWindow", null).AddComponent<ModalWindow>());
     }
 }

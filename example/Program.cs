@@ -11,7 +11,7 @@ public static class Program
         string scene = null;
         for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--save" && i + 1 < args.Length) Host.PersistentDataPath = args[++i];
+            if (args[i] == "--save" && i + 1 < args.Length) Application.persistentDataPath = args[++i];
             else scene = args[i];
         }
         if (scene == null)

@@ -82,7 +82,7 @@ public static class RaceScene
         {
             var go = Make(i < 7 ? "Point" + i : "Finish", track);
             go.transform.position = new Vector3(i * 10, 0, 0);
-            go.AddComponent<Collider2D>().isTrigger = true;
+            go.AddComponent<Collider2D>();
             var point = go.AddComponent<ForArenaPrefab>();
             point.ThisFinishPoint = i == 7;
             var lists = new[] { point.boxArena1, point.boxArena2, point.boxArena3, point.boxStandart };

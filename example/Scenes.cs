@@ -19,8 +19,14 @@ public static class Scenes
     public static GameObject Make(string name, GameObject parent, bool active = true)
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
         go.SetActive(active);
         return go;
+    }
+
+    /// <summary>Moves the objects of ITEMS under PARENT, keeping their local positions.</summary>
+    public static void MoveUnder(GameObject parent, params Component[] items)
+    {
+        foreach (var c in items) c.transform.SetParent(parent.transform, false);
     }
 }

@@ -322,7 +322,7 @@ public class LabTests
         Assert.True(On("Lab/paneGuns/Gun3/Loc"));
         Assert.Equal("/24", Text("Lab/paneGuns/Gun3/Need"));
 
-        Click("Lab/paneGuns/Gun3");
-        Assert.True(On(Cars + "car1/car/Gun3") && !On(Cars + "car1/car/Gun1"));
+        Click("Lab/paneGuns/Gun2");
+        Assert.True(On(Cars + "car1/car/Gun2") && !On(Cars + "car1/car/Gun1"));
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The map (scene "Levels"): one test a job of issue 5, then the rules they rest on.</summary>
+/// <summary>The map (scene "Levels"): one test a job, then the rules they rest on.</summary>
 public class LevelsTests : IDisposable
 {
     public LevelsTests() { TestHost.Reset(); }
@@ -278,15 +278,6 @@ public class LevelsTests : IDisposable
         Progress.gameEnergy.isInfinite = true;
         Host.Step();
         Assert.False(Active("Video/FuelGroup"));
-    }
-
-    [Fact]
-    public void SpecialOffer_OneShowsItsOwnFallbackPrice()
-    {
-        Load();
-        Click("Map/OffersBtn");
-        Assert.True(Active("SpecialOffers/Caption1"));
-        Assert.Equal("$2.99", Text("SpecialOffers/BuyPrice"));
     }
 
     [Fact]

@@ -57,19 +57,6 @@ namespace UnityEngine
         public Component GetComponent(Type t) { return components.FirstOrDefault(t.IsInstanceOfType); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public Component[] GetComponents(Type t) { return components.Where(t.IsInstanceOfType).ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-        static void Collect<T>(GameObject go, bool inactive, List<T> list)
-        {
-            if (!inactive && !go.activeInHierarchy) return;
-            list.AddRange(go.components.OfType<T>());
-            foreach (var ch in go.transform.children.ToArray()) Collect(ch.gameObject, inactive, list);
-        }
 
         public static GameObject Find(string name)
         {
@@ -88,8 +75,6 @@ namespace UnityEngine
         public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public Component[] GetComponents(Type t) { return gameObject.GetComponents(t); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -115,6 +100,6 @@ namespace UnityEngine
         public float alpha = 1;
         public bool interactable = true, blocksRaycasts = true;
     }
-    public class Collider2D : Behaviour { public bool isTrigger; }
+    public class Collider2D : Behaviour { }
     public class Renderer : Component { }
 }

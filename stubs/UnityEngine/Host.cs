@@ -24,8 +24,6 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by game code inside engine calls; each is printed and the frame goes on, as in Unity.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        public static string PersistentDataPath { get { return Application.persistentDataPath; } set { Application.persistentDataPath = value; } }
-
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
         public static void LoadScene(string name, bool additive = false)
