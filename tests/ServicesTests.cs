@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Lorvizo.DebugModule;
 using Store;
 using UnityEngine;
@@ -12,11 +11,6 @@ public class ServicesTests : IDisposable
     public ServicesTests() { TestHost.Reset(); }
 
     public void Dispose() { AppStore.PaysForTests = false; Assert.Empty(Host.Exceptions); }
-
-    static void DropLoadedProgress()
-    {
-        typeof(Progress).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
 
     /// <summary>The map, with the special offer opened by its map button when OFFER.</summary>
     static void Load(bool offer = false)
@@ -45,7 +39,7 @@ public class ServicesTests : IDisposable
 
         Host.Quit();
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "progress.json")));
-        DropLoadedProgress();
+        TestHost.DropLoadedProgress();
 
         Assert.Equal(1234, Progress.shop.currency);
         Assert.Equal("car2", Progress.shop.carData.CurrentCar.name);

@@ -15,7 +15,7 @@ public static class TestHost
         if (Directory.Exists(save)) Directory.Delete(save, true);
         Directory.CreateDirectory(save);
         Application.persistentDataPath = save;
-        typeof(Progress).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        DropLoadedProgress();
         Lorvizo.DebugModule.DebugFacade.CheatsEnabled = false;
         Lorvizo.DebugModule.DebugFacade.isDebug = false;
         Store.AppStore.PaysForTests = false;
@@ -23,6 +23,12 @@ public static class TestHost
         Audio.isPaused = Audio.isMusicPaused = false;
         Game.currentState = Game.gameState.Race;
         Scenes.RegisterAll();
+    }
+
+    /// <summary>Forgets the loaded progress, so the next use reads the save as a new run does.</summary>
+    public static void DropLoadedProgress()
+    {
+        typeof(Progress).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
 }
