@@ -4,6 +4,7 @@
  * materials and the crafts are kept in Progress.shop.
  */
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -29,7 +30,7 @@ public class CraftSystem : MonoBehaviour
         foreach (var m in GetBluePrint(gadgetName).materials)
             Progress.shop.materials[(int)m.type] -= m.count;
 
-        Progress.shop.crafts.Add(new Progress.Shop.Craft { name = gadgetName, startTime = DateTime.Now.ToString() });
+        Progress.shop.crafts.Add(new Progress.Shop.Craft { name = gadgetName, startTime = DateTime.Now.ToString(CultureInfo.InvariantCulture) });
         Progress.Save();
     }
 
@@ -41,7 +42,7 @@ public class CraftSystem : MonoBehaviour
     /// <summary>Seconds until the gadget is ready; 0 once it is.</summary>
     public int GetTimeLeft(string gadgetName)
     {
-        var passed = (DateTime.Now - DateTime.Parse(GetCraft(gadgetName).startTime)).TotalSeconds;
+        var passed = (DateTime.Now - DateTime.Parse(GetCraft(gadgetName).startTime, CultureInfo.InvariantCulture)).TotalSeconds;
         return Math.Max(0, GetBluePrint(gadgetName).craftTime - (int)passed);
     }
 

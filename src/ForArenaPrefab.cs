@@ -34,13 +34,13 @@ public class ForArenaPrefab : MonoBehaviour {
     public List<GameObject> boxArena3 = new List<GameObject>();
     /// <summary>
     /// Clearing fin lets this instance count again, and chek sets the markers from the count
-    /// already stored in Progress.shop.
+    /// already stored in Progress.shop, without the contact's sound and ticket.
     /// </summary>
     void OnEnable()
     {
         fin = false;
        
-         chek();
+         chek(false);
         
     }
     void OnTriggerEnter2D(Collider2D other)
@@ -62,7 +62,7 @@ public class ForArenaPrefab : MonoBehaviour {
                 else
                 {
                     Progress.shop.collBoxes++;
-                    chek();
+                    chek(true);
                     // From the second contact on, every counted contact flips the shared direction
                     // flag.
                     Progress.shop.forward = !Progress.shop.forward;
@@ -128,7 +128,7 @@ public class ForArenaPrefab : MonoBehaviour {
     /// chek runs on enable and after each counted contact. On the finishing contact the arena flag
     /// has not been set yet, so the first finish still uses that arena's own markers.
     /// </summary>
-    void chek()
+    void chek(bool contact)
     {
         // If ArenaNumber is not 1, 2 or 3, no container is activated and no markers change.
         switch (Progress.shop.ArenaNumber)
@@ -138,12 +138,12 @@ public class ForArenaPrefab : MonoBehaviour {
                     if(!Progress.shop.arena1fin)
                     {
                         boxesConteiners[0].SetActive(true);
-                        checkboxes(boxArena1);
+                        checkboxes(boxArena1, contact);
                     }
                     else
                     {
                         boxesConteiners[3].SetActive(true);
-                        checkboxes(boxStandart);
+                        checkboxes(boxStandart, contact);
                     }
 
                 }
@@ -153,12 +153,12 @@ public class ForArenaPrefab : MonoBehaviour {
                     if (!Progress.shop.arena2fin)
                     {
                         boxesConteiners[1].SetActive(true);
-                        checkboxes(boxArena2);
+                        checkboxes(boxArena2, contact);
                     }
                     else
                     {
                         boxesConteiners[3].SetActive(true);
-                        checkboxes(boxStandart);
+                        checkboxes(boxStandart, contact);
                     }
 
                    
@@ -169,12 +169,12 @@ public class ForArenaPrefab : MonoBehaviour {
                     if (!Progress.shop.arena3fin)
                     {
                         boxesConteiners[2].SetActive(true);
-                        checkboxes(boxArena3);
+                        checkboxes(boxArena3, contact);
                     }
                     else
                     {
                         boxesConteiners[3].SetActive(true);
-                        checkboxes(boxStandart);
+                        checkboxes(boxStandart, contact);
                     }
 
                    
@@ -185,13 +185,14 @@ public class ForArenaPrefab : MonoBehaviour {
     /// <summary>
     /// The count picks a marker pattern. Counts outside 0 to 7 change nothing.
     /// </summary>
-    void checkboxes(List<GameObject> boxes)
+    void checkboxes(List<GameObject> boxes, bool contact)
     {
         if(ThisFinishPoint)
         {
             // Finish points count down: all markers at 1, the last two at 2 and 3, the last one at
-            // 4 and 5, and none at 6 and 7. At counts 2, 4 and 6 a sound plays and a ticket is
-            // collected, using this point's x position rounded to an int and its full position.
+            // 4 and 5, and none at 6 and 7. A contact that brings the count to 2, 4 or 6 plays a
+            // sound and collects a ticket, using this point's x position rounded to an int and its
+            // full position.
             switch (Progress.shop.collBoxes)
             {
                 case 0:
@@ -209,8 +210,11 @@ public class ForArenaPrefab : MonoBehaviour {
                         boxes[0].SetActive(false);
                         boxes[1].SetActive(true);
                         boxes[2].SetActive(true);
-                        Audio.Play("bns_health_pickup_sn");
-                        RaceLogic.instance.CollectTicket(Mathf.RoundToInt(transform.position.x), transform.position);
+                        if (contact)
+                        {
+                            Audio.Play("bns_health_pickup_sn");
+                            RaceLogic.instance.CollectTicket(Mathf.RoundToInt(transform.position.x), transform.position);
+                        }
                     }
                     break;
                 case 3:
@@ -225,8 +229,11 @@ public class ForArenaPrefab : MonoBehaviour {
                         boxes[0].SetActive(false);
                         boxes[1].SetActive(false);
                         boxes[2].SetActive(true);
-                        Audio.Play("bns_health_pickup_sn");
-                        RaceLogic.instance.CollectTicket(Mathf.RoundToInt(transform.position.x), transform.position);
+                        if (contact)
+                        {
+                            Audio.Play("bns_health_pickup_sn");
+                            RaceLogic.instance.CollectTicket(Mathf.RoundToInt(transform.position.x), transform.position);
+                        }
                     }
                     break;
                 case 5:
@@ -238,8 +245,11 @@ public class ForArenaPrefab : MonoBehaviour {
                     break;
                 case 6:
                     {
-                        Audio.Play("bns_health_pickup_sn");
-                        RaceLogic.instance.CollectTicket(Mathf.RoundToInt(transform.position.x), transform.position);
+                        if (contact)
+                        {
+                            Audio.Play("bns_health_pickup_sn");
+                            RaceLogic.instance.CollectTicket(Mathf.RoundToInt(transform.position.x), transform.position);
+                        }
                         for (int i = 0; i < boxes.Count; i++)
                         {
                             boxes[i].SetActive(false);

@@ -29,6 +29,10 @@ public class GDPR : MonoBehaviour {
         // A listener is added on every enable, whether or not the panel is shown.
         Clics.onClick.AddListener(Clic);
     }
+    void OnDisable()
+    {
+        Clics.onClick.RemoveAllListeners();
+    }
     void Clic()
     {
         Progress.shop.ShowGDPR = true;

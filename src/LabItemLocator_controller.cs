@@ -24,13 +24,16 @@ public class LabItemLocator_controller : MonoBehaviour {
 	private bool pressedClose;
 	private void OnEnable ()
 	{
-		// Keeps the popup hidden until Show is called.
+		// Keeps the popup hidden until Show is called; a close cut short by disabling is dropped.
 		Obj.SetActive (false);
+		pressedClose = false;
 		CloseBtn.onClick.AddListener (ClosePress);
 	}
 
 	public void Show (CraftSystemSettings.ItemType type)
 	{
+		// A close still waiting is dropped, so it does not hide the reopened popup.
+		pressedClose = false;
 		Obj.SetActive (true);
 
 		int itemsCount = 0;
@@ -86,8 +89,7 @@ public class LabItemLocator_controller : MonoBehaviour {
 
 	private void ClosePress ()
 	{
-		// Ignores repeat presses until DelayToClose finishes, so only one close coroutine runs at
-		// a time.
+		// Ignores repeat presses until DelayToClose finishes or Show reopens the popup.
 		if (pressedClose == false)
 		{
 			pressedClose = true;
@@ -100,7 +102,8 @@ public class LabItemLocator_controller : MonoBehaviour {
 	{
 		// The half-second wait lets the closing animation play before Obj is deactivated.
 		yield return new WaitForSeconds (0.5f);
-		Obj.SetActive (false);
+		if (pressedClose)
+			Obj.SetActive (false);
 		pressedClose = false;
 	}
 

@@ -71,8 +71,6 @@ public class LabModel : MonoBehaviour
     /// <summary>The side cars move apart while a pane is open, and back when all are closed.</summary>
     void AfterTab(bool enable)
     {
-        if (!enable)
-            view.parallax.Move(0f);
         view.GatherCars(!enable);
     }
 }

@@ -69,12 +69,15 @@ public class LabTransporter : MonoBehaviour
 
     /// <summary>
     /// Both buy buttons are wired and the light column and teleport effect hidden each time the
-    /// panel becomes active.
+    /// panel becomes active; once Init has run, UpdatePanel puts a premium car's store purchase
+    /// back in place of the direct handler.
     /// </summary>
     void OnEnable()
     {
         buttonBuySlot.onClick.AddListener(OnButtonBuySlotClick);
         buttonBuyTransporter.onClick.AddListener(OnButtonBuyTransporterClick);
+        if (carType != null)
+            UpdatePanel();
 
         lightColumn.SetActive(false);
         teleport.SetActive(false);
@@ -83,6 +86,7 @@ public class LabTransporter : MonoBehaviour
     void OnDisable()
     {
         buttonBuySlot.onClick.RemoveAllListeners();
+        buttonBuyTransporter.onClick.RemoveAllListeners();
     }
 
     #endregion
@@ -480,6 +484,7 @@ public class LabTransporter : MonoBehaviour
             var spilItemFullName = shortSpilItemName + "_purchase";
 
             bool isPremium = false;
+            Action onBought = OnButtonBuyTransporterClick;
 
             // The store price defaults to the discounted Car purchase and is kept for
             // car4_purchase (premium). car5_purchase (grader) swaps in the car5 purchase and its
@@ -503,6 +508,7 @@ public class LabTransporter : MonoBehaviour
                     price = "$0.99";
 
                 purchase = DiscountWrapper.instance.GetRealPurchase(Purchase.car5);
+                onBought = BuyCar5;
             }
 
             if (!isPremium)
@@ -516,7 +522,7 @@ public class LabTransporter : MonoBehaviour
             {
                 // For premium cars all listeners, including the one from OnEnable, are replaced: a
                 // click now starts the store purchase, or a debug dialog, with
-                // OnButtonBuyTransporterClick as the callback.
+                // OnButtonBuyTransporterClick as the callback, or BuyCar5 for the grader.
                 buttonBuyTransporter.onClick.RemoveAllListeners();
                 buttonBuyTransporter.onClick.AddListener(() =>
                 {
@@ -525,11 +531,11 @@ public class LabTransporter : MonoBehaviour
                     var debug = Lorvizo.DebugModule.DebugFacade.isDebug;
                     if (debug)
                     {
-                        ModalWindow.instance.Show("Debug buy car", new ButtonInfo("Buy", OnButtonBuyTransporterClick));
+                        ModalWindow.instance.Show("Debug buy car", new ButtonInfo("Buy", onBought));
                     }
 					else
 					{
-						InAppManager.instance.Purchase(purchase, OnButtonBuyTransporterClick);
+						InAppManager.instance.Purchase(purchase, onBought);
 					}
                 });
             }

@@ -191,11 +191,11 @@ public class LabView : MonoBehaviour
         int currentcar = pageTo;
         int[] otherCars = new int[2];
 
-        // Neighbour indices for pages 0 to 3, where -1 means none. For example, pageTo 2 gives 1
-        // and 3, pageTo 0 gives only 1, and any other page gives no neighbours, so only the target
-        // is scaled.
-        otherCars[0] = currentcar == 0 ? -1 : currentcar == 1 ? 0 : currentcar == 2 ? 1 : currentcar == 3 ? 2 : -1;
-        otherCars[1] = currentcar == 0 ? 1 : currentcar == 1 ? 2 : currentcar == 2 ? 3 : currentcar == 3 ? -1 : -1;
+        // Neighbour indices for pages 0 to 4, where -1 means none. For example, pageTo 2 gives 1
+        // and 3, pageTo 0 gives only 1, pageTo 4 gives only 3, and any other page gives no
+        // neighbours, so only the target is scaled.
+        otherCars[0] = currentcar == 0 ? -1 : currentcar == 1 ? 0 : currentcar == 2 ? 1 : currentcar == 3 ? 2 : currentcar == 4 ? 3 : -1;
+        otherCars[1] = currentcar == 0 ? 1 : currentcar == 1 ? 2 : currentcar == 2 ? 3 : currentcar == 3 ? 4 : -1;
 
         System.Collections.Generic.List<int> cars = new System.Collections.Generic.List<int>();
 
@@ -374,6 +374,7 @@ public class LabView : MonoBehaviour
 		else
 		{   
 			shopScroller.MakeInteractable(true);
+			parallax.Move(0f);
 			// After the hide clip, HideFullPanelRight deactivates the upgrades, bombs and guns
 			// panes.
 			StartCoroutine(HideFullPanelRight());
@@ -823,6 +824,8 @@ public class LabView : MonoBehaviour
     {
         buttonUpgrades.onClick.RemoveAllListeners();
         buttonGadgets.onClick.RemoveAllListeners();
+        buttonBombs.onClick.RemoveAllListeners();
+        buttonGuns.onClick.RemoveAllListeners();
         buttonBack.onClick.RemoveAllListeners();
     }
 

@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -39,12 +40,13 @@ public class LevelsVideoNew : MonoBehaviour {
         if (Progress.shop.freeFuelAdvertTime == string.Empty)
         {
             // A missing timestamp is replaced with DateTime.MinValue so DateTime.Parse in the
-            // timer methods always gets a parseable string.
-            Progress.shop.freeFuelAdvertTime = DateTime.MinValue.ToString();
+            // timer methods always gets a parseable string. Times are kept in the invariant
+            // culture, so a save still reads after the device's language or region changes.
+            Progress.shop.freeFuelAdvertTime = DateTime.MinValue.ToString(CultureInfo.InvariantCulture);
         }
         if (Progress.shop.freeCoinsAdvertTime == string.Empty)
         {
-            Progress.shop.freeCoinsAdvertTime = DateTime.MinValue.ToString();
+            Progress.shop.freeCoinsAdvertTime = DateTime.MinValue.ToString(CultureInfo.InvariantCulture);
         }
 
         // The inspector value of FuelPrize holds only until this line; each enable reloads it from
@@ -80,13 +82,14 @@ public class LevelsVideoNew : MonoBehaviour {
         }
         
         // When the coin counter is a multiple of 3, including 0, the coin button also hides and a
-        // countdown runs; that coroutine shows it again once GetTimeCoins reaches zero.
-        if (Progress.shop.freeCoinsAdvertCounter % 3 == 0)
+        // countdown runs, unless one already does; that coroutine shows it again once GetTimeCoins
+        // reaches zero.
+        if (Progress.shop.freeCoinsAdvertCounter % 3 == 0 && _coinsTimer == null)
         {
             CoinsBtn.gameObject.SetActive(false);
             _coinsTimer = StartCoroutine(TimerCoinsCorutine());
         }
-        if (Progress.shop.freeFuelAdvertCounter % 3 == 0)
+        if (Progress.shop.freeFuelAdvertCounter % 3 == 0 && _fuelTimer == null)
         {
             FuelBtn.gameObject.SetActive(false);
             _fuelTimer = StartCoroutine(TimerFuelCorutine());
@@ -170,7 +173,7 @@ public class LevelsVideoNew : MonoBehaviour {
     {
        // Remaining seconds are the cooldown minutes × 60, minus elapsed seconds, minus 1; with 5
        // minutes and 100 s elapsed this gives 300 - 100 - 1 = 199.
-       return PriceConfig.instance.energy.RestorVideoTimeFuel*60 - (int)(DateTime.Now - DateTime.Parse(Progress.shop.freeFuelAdvertTime)).TotalSeconds - 1;
+       return PriceConfig.instance.energy.RestorVideoTimeFuel*60 - (int)(DateTime.Now - DateTime.Parse(Progress.shop.freeFuelAdvertTime, CultureInfo.InvariantCulture)).TotalSeconds - 1;
     }
 
     IEnumerator TimerCoinsCorutine()
@@ -198,7 +201,7 @@ public class LevelsVideoNew : MonoBehaviour {
     {
         // The coin cooldown is a fixed hour, so right after it starts the value is 3600 - 0 - 1 =
         // 3599, shown as "59:59".
-        return 3600 - (int)(DateTime.Now - DateTime.Parse(Progress.shop.freeCoinsAdvertTime)).TotalSeconds - 1;
+        return 3600 - (int)(DateTime.Now - DateTime.Parse(Progress.shop.freeCoinsAdvertTime, CultureInfo.InvariantCulture)).TotalSeconds - 1;
     }
 
     void PressFuel()
@@ -247,7 +250,7 @@ public class LevelsVideoNew : MonoBehaviour {
             // two return the button at once.
             if (Progress.shop.freeCoinsAdvertCounter % 3 == 0)
             {
-                Progress.shop.freeCoinsAdvertTime = DateTime.Now.ToString();
+                Progress.shop.freeCoinsAdvertTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
                 CoinsBtn.gameObject.SetActive(false);
                 _coinsTimer = StartCoroutine(TimerCoinsCorutine());
             }
@@ -278,7 +281,7 @@ public class LevelsVideoNew : MonoBehaviour {
             // Every fuel video grants FuelPrize and restarts the cooldown from now.
             GameEnergyLogic.AddFuel(FuelPrize, "video");
             FuelBtn.gameObject.SetActive(false);
-            Progress.shop.freeFuelAdvertTime = DateTime.Now.ToString();
+            Progress.shop.freeFuelAdvertTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
             _fuelTimer = StartCoroutine(TimerFuelCorutine());
         }
 

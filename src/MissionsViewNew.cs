@@ -9,6 +9,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using SmartLocalization;
@@ -84,7 +85,7 @@ public class MissionsViewNew : MonoBehaviour
         TimeBetwinMissions = MissionConfigNew.instance.TimeIntoMissions;
         // An empty timestamp would make DateTime.Parse in GetTime fail, so a first run stores
         // DateTime.MinValue instead.
-        if (Progress.shop.MissionAdvertTime == string.Empty) Progress.shop.MissionAdvertTime = DateTime.MinValue.ToString();
+        if (Progress.shop.MissionAdvertTime == string.Empty) Progress.shop.MissionAdvertTime = DateTime.MinValue.ToString(CultureInfo.InvariantCulture);
         ObjGlob.SetActive(false);
         if (MarkerNew) MarkerNew.SetActive(false);
         // While a cooldown is running, the countdown restarts on each enable; otherwise the "new"
@@ -290,6 +291,12 @@ public class MissionsViewNew : MonoBehaviour
         {
             if (GetTime() <= 0)
             {
+                // The results window rebuilds its own layout.
+                if (ResultWindow)
+                {
+                    Show();
+                    yield break;
+                }
                 MissionText.gameObject.SetActive(true);
                 NextMissionTextObj.SetActive(false);
                 ProgressSlider.gameObject.SetActive(true);
@@ -323,7 +330,7 @@ public class MissionsViewNew : MonoBehaviour
     /// </summary>
     int GetTime()
     {
-        return TimeBetwinMissions * 60 - (int)(DateTime.Now - DateTime.Parse(Progress.shop.MissionAdvertTime)).TotalSeconds - 1;
+        return TimeBetwinMissions * 60 - (int)(DateTime.Now - DateTime.Parse(Progress.shop.MissionAdvertTime, CultureInfo.InvariantCulture)).TotalSeconds - 1;
     }
 
     /// <summary>
@@ -381,10 +388,12 @@ public class MissionsViewNew : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the reward animation at once. Currency is paid one second later in DelayRewardet.
+    /// Starts the reward animation at once and hides the claim button, so the reward is paid once.
+    /// Currency is paid one second later in DelayRewardet.
     /// </summary>
     void TakeRewardPress()
     {
+        TakeRewardBtnObj.SetActive(false);
         Progress.shop.MissionsNewMarker = true;
         RewardAnimator.SetBool(reward_taken, true);
         RewardAnimator.SetBool(is_ON, false);
@@ -404,7 +413,7 @@ public class MissionsViewNew : MonoBehaviour
         ResourcesPaneMV.RubyAndFuelAct();
         ResourcesPanelMVForShop.RubyAndFuelAct();
         ResourcesPanelMVForotherPanel.RubyAndFuelAct();
-        Progress.shop.MissionAdvertTime = DateTime.Now.ToString();
+        Progress.shop.MissionAdvertTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
         Progress.shop.MissionTupe = MissionConfigNew.MissionType.none;
         Progress.shop.MissionCurrentProgress = 0;
 
@@ -465,7 +474,7 @@ public class MissionsViewNew : MonoBehaviour
         }
         else
         {
-            Progress.shop.MissionAdvertTime = DateTime.MinValue.ToString();
+            Progress.shop.MissionAdvertTime = DateTime.MinValue.ToString(CultureInfo.InvariantCulture);
             Progress.shop.MissionsNewMarker = false;
         }
 
@@ -492,9 +501,9 @@ public class MissionsViewNew : MonoBehaviour
         // Unity's integer Random.Range excludes the upper bound.
         int id = UnityEngine.Random.Range(1, Progress.levels.monstro_max_level_played);
 
-        // Splits the number into pack and level, e.g. 13 gives pack 2, level 4. 18 gives level 0
-        // in pack 3, which becomes level 9 if that level is open there and level 1 otherwise.
-        int pack = id / 9;
+        // Splits the number into pack and level, e.g. 13 gives pack 2, level 4, and 18 gives pack
+        // 2, level 9.
+        int pack = (id - 1) / 9;
         int level = id - pack * 9;
         pack++;
         if(level == 0)

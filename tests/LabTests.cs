@@ -66,6 +66,7 @@ public class LabTests
         Assert.InRange(Host.Find(Cars + "car2").transform.localPosition.x, 230f, 270f);
         Click("Lab/buttonUpgrades");
         Assert.False(On("Lab/paneUpgrades") || View.isRightPaneOpen);
+        Assert.Equal(0f, Host.Find("Lab/parallax").GetComponent<ShopParallax>().direction);
         Assert.Equal(-250f, Host.Find(Cars + "car2").transform.localPosition.x, 0);
 
         Page(1);
@@ -103,6 +104,38 @@ public class LabTests
         Assert.False(On("Lab/paneGadgets") || View.isLeftPaneOpen);
         Assert.Equal(0f, Host.Find("Lab/parallax").GetComponent<ShopParallax>().direction);
         Assert.True(Host.Find("Lab/scroller").GetComponent<ShopCarScroller>().interactable);
+    }
+
+    [Fact]
+    public void Paging_BetweenTheLastTwoCars_ScalesTheOneLeftDown()
+    {
+        Enter();
+        Page(4);
+        Assert.Equal(0.75f, Host.Find(Cars + "car4").transform.localScale.x, 2);
+        Assert.True(Host.Drag("Lab/scroller", 200));
+        Host.Wait(1);
+        Assert.Equal("car4", Progress.shop.carData.CurrentCarName);
+        Assert.Equal(0.75f, Host.Find(Cars + "car5").transform.localScale.x, 2);
+    }
+
+    [Fact]
+    public void Garage_EnabledAgain_ButtonsActOnce_PremiumCarStillThroughTheStore()
+    {
+        Enter(() => { Stars(27); Progress.shop.currency = 3500; });
+        var lab = Host.Find("Lab");
+        lab.SetActive(false);
+        lab.SetActive(true);
+        Host.Wait(1);
+        Click("Lab/buttonBombs");
+        Assert.True(On("Lab/paneBombs") && View.IsBombsActive);
+        Click("Lab/buttonBombs");
+
+        Page(1);
+        Click(Cars + "car2/funcPane/panelBuy/buttonBuyTransporter");
+        Assert.Equal(2000, Progress.shop.currency);
+        Page(2);
+        Click(Cars + "car4/funcPane/panelBuy/buttonBuyTransporter");
+        Assert.False(Car(4).IsBought);
     }
 
     [Fact]
@@ -203,8 +236,10 @@ public class LabTests
         Assert.Equal("$0.99", Text(Cars + "car5/funcPane/panelBuy/textPrice"));
 
         Store.AppStore.PaysForTests = true;
-        try { Click(Cars + "car5/funcPane/panelBuy/buttonBuyTransporter"); }
+        string printed;
+        try { printed = TestHost.Console(() => Click(Cars + "car5/funcPane/panelBuy/buttonBuyTransporter")); }
         finally { Store.AppStore.PaysForTests = false; }
+        Assert.Single(printed.Split('\n'), l => l.StartsWith("store: car5"));
         Assert.True(Car(5).IsBought && Car(5).Slots.All(s => s.IsBought) && Car(5).armorLevel == 3);
         Assert.Equal("Refiller", Car(5).Slots[0].GadgetName);
         Assert.Equal("Recharger", Car(5).Slots[3].GadgetName);

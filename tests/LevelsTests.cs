@@ -20,14 +20,7 @@ public class LevelsTests : IDisposable
 
     static void Click(string path) { Assert.True(Host.Click(path), path); Host.Step(); }
 
-    static string Console(Action act)
-    {
-        var old = System.Console.Out;
-        var sw = new StringWriter();
-        System.Console.SetOut(sw);
-        try { act(); } finally { System.Console.SetOut(old); }
-        return sw.ToString();
-    }
+    static string Console(Action act) { return TestHost.Console(act); }
 
     static void OpenLevels(int pack, int upTo)
     {
@@ -144,6 +137,21 @@ public class LevelsTests : IDisposable
     }
 
     [Fact]
+    public void Missions_PlayLoadsTheLastLevelOfAWorldInThatWorld()
+    {
+        OpenLevels(1, 9);
+        Progress.shop.MissionFirstOpen = true;
+        Progress.levels.monstro_max_level_played = 10;
+        for (int i = 0; i < 20; i++)
+        {
+            Load();
+            Click("Missions/ShowActiveBtn");
+            Click("Missions/ObjGlob/PlayBtn");
+            Assert.Equal(1, Progress.levels.active_pack);
+        }
+    }
+
+    [Fact]
     public void Missions_FullProgressPaysASecondLater_StartsCooldown_VideoEndsIt()
     {
         OpenLevels(1, 6);
@@ -159,6 +167,7 @@ public class LevelsTests : IDisposable
         Assert.Equal("100%", Text("Missions/ObjGlob/ProgressText"));
         Assert.False(Active("Missions/ObjGlob/PlayBtn"));
         Click("Missions/ObjGlob/TakeRewardBtnObj/TakeRewardBtn");
+        Host.Click("Missions/ObjGlob/TakeRewardBtnObj/TakeRewardBtn");
         Assert.Equal(500, Progress.shop.currency);
         Host.Wait(1f);
         Assert.Equal(500 + mission.Reward, Progress.shop.currency);
@@ -265,6 +274,24 @@ public class LevelsTests : IDisposable
         Assert.True(Active("Video/CoinsGroup/CoinsBtn"));
         Assert.Equal("01:29", Text("Missions/ObjGlob/TimerText"));
         Assert.False(Active("Missions/MarkerNew"));
+    }
+
+    [Fact]
+    public void Countdowns_ReadAfterTheRegionChanges()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            Progress.gameEnergy.fuel = 50;
+            Load();
+            Click("Video/FuelGroup/FuelBtn");
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            Load();
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.False(Active("Video/FuelGroup/FuelBtn"));
+        Assert.Equal("29:59", Text("Video/FuelGroup/FuelTimerText"));
     }
 
     [Fact]

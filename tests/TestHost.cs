@@ -25,6 +25,16 @@ public static class TestHost
         Scenes.RegisterAll();
     }
 
+    /// <summary>What ACT prints.</summary>
+    public static string Console(System.Action act)
+    {
+        var old = System.Console.Out;
+        var sw = new StringWriter();
+        System.Console.SetOut(sw);
+        try { act(); } finally { System.Console.SetOut(old); }
+        return sw.ToString();
+    }
+
     /// <summary>Forgets the loaded progress, so the next use reads the save as a new run does.</summary>
     public static void DropLoadedProgress()
     {
