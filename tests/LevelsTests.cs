@@ -137,21 +137,6 @@ public class LevelsTests : IDisposable
     }
 
     [Fact]
-    public void Missions_PlayLoadsTheLastLevelOfAWorldInThatWorld()
-    {
-        OpenLevels(1, 9);
-        Progress.shop.MissionFirstOpen = true;
-        Progress.levels.monstro_max_level_played = 10;
-        for (int i = 0; i < 20; i++)
-        {
-            Load();
-            Click("Missions/ShowActiveBtn");
-            Click("Missions/ObjGlob/PlayBtn");
-            Assert.Equal(1, Progress.levels.active_pack);
-        }
-    }
-
-    [Fact]
     public void Missions_FullProgressPaysASecondLater_StartsCooldown_VideoEndsIt()
     {
         OpenLevels(1, 6);

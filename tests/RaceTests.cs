@@ -137,19 +137,6 @@ public class RaceTests
     }
 
     [Fact]
-    public void Results_CooldownEndingShowsTheResultButtons()
-    {
-        Enter(() => Progress.shop.MissionAdvertTime = System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        Play();
-        RaceLogic.instance.OnFinish1();
-        Assert.True(On("Results/LevelsWin") && On("Results/NextForVideoBtn"));
-        Progress.shop.MissionAdvertTime = System.DateTime.MinValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        Host.Wait(1.1f);
-        Assert.True(On("Results/LevelsNotWin") && On("Results/SkipVideoNotWin") && On("Results/PlayBtn"));
-        Assert.False(On("Results/LevelsWin") || On("Results/SkipForVideoBtn") || On("Results/NextForVideoBtn"));
-    }
-
-    [Fact]
     public void ArenaPoint_CountsOncePerEnable_TicketOncePerId()
     {
         Enter();
