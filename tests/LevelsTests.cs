@@ -20,8 +20,6 @@ public class LevelsTests : IDisposable
 
     static void Click(string path) { Assert.True(Host.Click(path), path); Host.Step(); }
 
-    static string Console(Action act) { return TestHost.Console(act); }
-
     static void OpenLevels(int pack, int upTo)
     {
         for (int p = 1; p <= pack; p++)
@@ -36,7 +34,7 @@ public class LevelsTests : IDisposable
     {
         Load();
         Assert.True(Active("GDPR/Go"));
-        string printed = Console(() => { Click("GDPR/Go/Terms"); Click("GDPR/Go/Privacy"); });
+        string printed = TestHost.Console(() => { Click("GDPR/Go/Terms"); Click("GDPR/Go/Privacy"); });
         Assert.Contains("open URL https://studio.example/terms-of-service/", printed);
         Assert.Contains("open URL https://studio.example/privacy-policy", printed);
         Click("GDPR/Go/Clics");
@@ -61,7 +59,7 @@ public class LevelsTests : IDisposable
         Assert.True(Active("BuyLevelPanel"));
         Assert.Equal("$1.99", Text("BuyLevelPanel/txtBuyNextPrice"));
         Assert.Equal("$1.99", Text("BuyLevelPanel/txtBuyNextPriceForOneLocations"));
-        string printed = Console(() => { Click("BuyLevelPanel/btnBuyPackForOneLocations"); Click("BuyLevelPanel/btnBuyPack"); });
+        string printed = TestHost.Console(() => { Click("BuyLevelPanel/btnBuyPackForOneLocations"); Click("BuyLevelPanel/btnBuyPack"); });
         Assert.Contains("store: world2 not paid", printed);
         Assert.Contains("store: AllLevels not paid", printed);
         Assert.False(Progress.levels.Pack(2).isOpen);
@@ -175,7 +173,7 @@ public class LevelsTests : IDisposable
         Assert.True(Active("SpecialOffers/Icon2"));
         Assert.False(Active("SpecialOffers/Icon1"));
         Assert.Equal("$4.99", Text("SpecialOffers/BuyPrice"));
-        Assert.Contains("store: Offers2 not paid", Console(() => Click("SpecialOffers/BuyBtn")));
+        Assert.Contains("store: Offers2 not paid", TestHost.Console(() => Click("SpecialOffers/BuyBtn")));
         Assert.False(Progress.shop.Offers2Buyed);
         Click("SpecialOffers/CloseBtn");
         Host.Wait(1f);
