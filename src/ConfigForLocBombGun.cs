@@ -6,9 +6,9 @@ using UnityEngine;
 
 public class ConfigForLocBombGun : ScriptableObject {
 
-    private const string ISNSettingsAssetName = "ConfigForLocBombGun";
-    private const string ISNSettingsPath      = "Resources";
-    private const string ISNSettingsAssetExtension = ".asset";
+    private const string AssetName = "ConfigForLocBombGun";
+    private const string AssetPath = "Resources";
+    private const string AssetExtension = ".asset";
     
     private static ConfigForLocBombGun _instance;
     public  Currency Conf;
@@ -20,7 +20,7 @@ public class ConfigForLocBombGun : ScriptableObject {
     public static ConfigForLocBombGun instance {
         get {
             if( _instance == null ) {
-                _instance = Resources.Load( ISNSettingsAssetName ) as ConfigForLocBombGun;
+                _instance = Resources.Load( AssetName ) as ConfigForLocBombGun;
                 
                 // If not found, autocreate the asset object.
                 if( _instance == null ) {

@@ -250,10 +250,10 @@ public class LabGadgetContainer : MonoBehaviour
             craftReadyPanel.gameObject.SetActive(false);
             gadgetAvailablePanel.SetActive(true);
 
-            bool notEquipped = FindEmptySlot();
+            bool equipped = FindEmptySlot();
 
-            buttonEquipGadget.gameObject.SetActive(!notEquipped);
-            buttonUnequipGadget.gameObject.SetActive(notEquipped);
+            buttonEquipGadget.gameObject.SetActive(!equipped);
+            buttonUnequipGadget.gameObject.SetActive(equipped);
 
             gadgetEquipedObj.gameObject.SetActive(false);
         }

@@ -60,7 +60,6 @@ public class LabTransporter : MonoBehaviour
 
     float offset;
     public RectTransform[] flyItems;
-    int qweq = 0;
 
     float direction = 1;
     #endregion
@@ -163,26 +162,26 @@ public class LabTransporter : MonoBehaviour
             }
             else
             {
-                EventAction? nullable = null;
+                EventAction? carAction = null;
                 // Only carIndex 1 to 3 map to a purchase analytics action; any other index logs
                 // nothing here.
                 switch (carIndex)
                 {
                     case 1:
-                        nullable = EventAction.car1;
+                        carAction = EventAction.car1;
                         break;
                     case 2:
-                        nullable = EventAction.car2;
+                        carAction = EventAction.car2;
                         break;
                     case 3:
-                        nullable = EventAction.car3;
+                        carAction = EventAction.car3;
                         break;
                 }
-                if (nullable != null)
+                if (carAction != null)
                 {
                     AnalyticsManager.LogEvent(
                         EventCategory.purchase_cars,
-                        (EventAction)nullable,
+                        (EventAction)carAction,
                         Progress.levels.LastAvailableString);
                 }
             }

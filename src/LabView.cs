@@ -169,7 +169,7 @@ public class LabView : MonoBehaviour
         transporter.lightColumn.SetActive(true);
     }
 
-	private bool ones = false;
+	private bool quitPressed = false;
 
     /// <summary>
     /// Runs before the current car changes, so the slots and light column hidden here belong to the
@@ -648,7 +648,7 @@ public class LabView : MonoBehaviour
         
         shopScroller.OnBeginScroll += OnBeginScrollAction;
         shopScroller.OnEndScroll += OnEndScrollAction;
-		ones = false;
+		quitPressed = false;
         StartCoroutine(WaitOneFrame());
     }
 
@@ -746,7 +746,7 @@ public class LabView : MonoBehaviour
     {
 		if (!ShopWindowView.IsOpened && ! SlotMachineCameraController.IsOpened)
 		{
-			ones = true;
+			quitPressed = true;
 			buttonBack.onClick.Invoke();
 		}
     }

@@ -25,14 +25,13 @@ public class LevelsVideoNew : MonoBehaviour {
     /// <summary>
     /// Time of the last accepted press; -1 lets the first press through the 0.2-second debounce.
     /// </summary>
-    float dt = -1;
+    float lastPressTime = -1;
     
     private Coroutine _fuelTimer;
     private Coroutine _coinsTimer;
 
     const string timeFormat = "mm:ss";
 
-    private static Action tmp;
 
     void OnEnable()
     {
@@ -218,11 +217,11 @@ public class LevelsVideoNew : MonoBehaviour {
     {
         // Presses less than 0.2 s of real time apart are dropped, so a double tap cannot request
         // two videos.
-        if ((Time.realtimeSinceStartup - dt) < 0.2f)
+        if ((Time.realtimeSinceStartup - lastPressTime) < 0.2f)
         {
             return;
         }
-        dt = Time.realtimeSinceStartup;
+        lastPressTime = Time.realtimeSinceStartup;
         // Only a successful view grants a reward; the second callback does nothing.
         AdvertWrapper.instance.ShowSpilVideo(true, "GetCoinsAndFuel", (success =>
         {

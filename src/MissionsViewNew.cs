@@ -433,12 +433,12 @@ public class MissionsViewNew : MonoBehaviour
     /// <summary>
     /// Time of the last video request; the -1 start value lets the first tap through.
     /// </summary>
-    float dt = -1;
+    float lastPressTime = -1;
     void ShowVideo(bool skip)
     {
         // Taps closer than 0.2 s apart are ignored, so a double tap cannot ask for two videos.
-        if (Time.realtimeSinceStartup - dt < 0.2f) return;
-        dt = Time.realtimeSinceStartup;
+        if (Time.realtimeSinceStartup - lastPressTime < 0.2f) return;
+        lastPressTime = Time.realtimeSinceStartup;
 		AdvertWrapper.instance.ShowSpilVideo (true, "GetCoinsAndFuel", (bool success) =>
 			{
 				if(success)

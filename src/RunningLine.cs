@@ -24,14 +24,14 @@ public class RunningLine : MonoBehaviour
      void OnEnable()
     {
         str = new StringBuilder(text.text);
-        StartCoroutine(TMP());
+        StartCoroutine(ScrollText());
         this.timer = 0f;
     }
 
 
     #region [UPDATE]
 
-	IEnumerator TMP()
+	IEnumerator ScrollText()
 	{
 
         while (true)
