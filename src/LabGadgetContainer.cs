@@ -202,7 +202,7 @@ public class LabGadgetContainer : MonoBehaviour
                 continue;
 
             foreach (var o in t.objects)
-                o.SetActive(isAvailableForSale ? true : false);
+                o.SetActive(isAvailableForSale);
         }
     }
 
@@ -235,12 +235,10 @@ public class LabGadgetContainer : MonoBehaviour
     {
         // True when any bought slot is free (null Gadget or empty GadgetName) or already holds
         // currentItemType.
-        bool notEquipped = Progress.shop.carData.Slots.Any(slot =>
+        return Progress.shop.carData.Slots.Any(slot =>
         {
             return slot.IsBought && (slot.Gadget == null || String.IsNullOrEmpty(slot.GadgetName) || slot.GadgetName == currentItemType);
         });
-
-        return notEquipped;
     }
 
     public void OnGadgetTaken()

@@ -232,8 +232,8 @@ public class LabItemContainer : MonoBehaviour
         {
             bool maximumLevel = (levelOfUpgrade == MaxUpgradeLevel);
 
-            funcPanelUpgrade.SetActive(maximumLevel ? false : true);
-            funcPanelMaximum.SetActive(maximumLevel ? true : false);
+            funcPanelUpgrade.SetActive(!maximumLevel);
+            funcPanelMaximum.SetActive(maximumLevel);
             funcPanelEquip.SetActive(false);
 
             isUpgradesOrMax = true;
@@ -303,7 +303,7 @@ public class LabItemContainer : MonoBehaviour
                 continue;
 
             foreach (var o in t.objects)
-                o.SetActive(isAvailableForSale ? true : false);
+                o.SetActive(isAvailableForSale);
         }
     }
 

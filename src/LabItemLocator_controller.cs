@@ -36,8 +36,7 @@ public class LabItemLocator_controller : MonoBehaviour {
 		pressedClose = false;
 		Obj.SetActive (true);
 
-		int itemsCount = 0;
-		itemsCount = Items.Count;
+		int itemsCount = Items.Count;
 
 		for (int i = 0; i < itemsCount; i++)
 		{

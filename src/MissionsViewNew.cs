@@ -313,7 +313,7 @@ public class MissionsViewNew : MonoBehaviour
             }
             // Remaining seconds become ticks on a zero DateTime so the "mm:ss" format can show
             // them, e.g. 89 gives "01:29".
-            TimerText.text = new DateTime(((long)GetTime()) * TimeSpan.TicksPerSecond).ToString(timeFormat);
+            TimerText.text = new DateTime(GetTime() * TimeSpan.TicksPerSecond).ToString(timeFormat);
 
             float length = 1f;
             while (length > 0)
