@@ -155,7 +155,7 @@ public class LevelsVideoNew : MonoBehaviour {
 
             // One tick is 100 ns, so seconds × 10,000,000 becomes a DateTime at that many seconds
             // past midnight; 199 seconds is shown as "03:19".
-            FuelTimerText.text = new DateTime(GetTimeFuel()*10000000L).ToString(timeFormat);
+            FuelTimerText.text = new DateTime(GetTimeFuel()*TimeSpan.TicksPerSecond).ToString(timeFormat);
 
             // Waits about one second of scaled game time before recomputing, so the label
             // refreshes once per second.
@@ -185,7 +185,7 @@ public class LevelsVideoNew : MonoBehaviour {
                 break;
             }
             
-            CoinsTimerText.text = new DateTime(GetTimeCoins()*10000000L).ToString(timeFormat);
+            CoinsTimerText.text = new DateTime(GetTimeCoins()*TimeSpan.TicksPerSecond).ToString(timeFormat);
 
             float t = 1f;
             while (t > 0)

@@ -503,18 +503,18 @@ public class MissionsViewNew : MonoBehaviour
 
         // Splits the number into pack and level, e.g. 13 gives pack 2, level 4, and 18 gives pack
         // 2, level 9.
-        int pack = (id - 1) / 9;
-        int level = id - pack * 9;
+        int pack = (id - 1) / Game.LEVELS_IN_PACK;
+        int level = id - pack * Game.LEVELS_IN_PACK;
         pack++;
         if(level == 0)
         {
-            if(!Progress.levels.Pack(pack).Level(9).isOpen)
+            if(!Progress.levels.Pack(pack).Level(Game.LEVELS_IN_PACK).isOpen)
             {
                 level = 1;
             }
             else
             {
-                level = 9;
+                level = Game.LEVELS_IN_PACK;
             }
         }
 
@@ -551,8 +551,8 @@ public class MissionsViewNew : MonoBehaviour
         int maxPlayedLevel = Progress.levels.monstro_max_level_played;
         int index = -1;
 
-        int pack = maxPlayedLevel / 9;
-        int level = maxPlayedLevel - pack * 9;
+        int pack = maxPlayedLevel / Game.LEVELS_IN_PACK;
+        int level = maxPlayedLevel - pack * Game.LEVELS_IN_PACK;
         if (level <= 5)
         {
             index = pack * 2;
