@@ -32,7 +32,6 @@ public class LevelsVideoNew : MonoBehaviour {
 
     const string timeFormat = "mm:ss";
 
-
     void OnEnable()
     {
         //Reset advert time state if new save
